@@ -638,6 +638,7 @@ public class Game : MonoBehaviour {
         if (levelNr == -2)
         {
             StopCoroutine("ShowWon");
+            StopCoroutine("TimeGameWait");
             PlayerPrefs.SetFloat("Time", time);
             PlayerPrefs.SetInt("TimeLevels", PlayerPrefs.GetInt("TimeLevels", 0) + 1);
             StartCoroutine(ChangeLevel("Time"));
@@ -752,6 +753,7 @@ public class Game : MonoBehaviour {
                 saveText += s + grid[i].indexX + "." + grid[i].indexY + "." + grid[i].type + "." + grid[i].rightRotation + "." + grid[i].currentRotation;
             }
         }
+        File.WriteAllText(path, saveText);
     }
 
     public void Back ()

@@ -130,6 +130,7 @@ public class LevelBuild : MonoBehaviour {
 					data += sep+grid[i,j].indexX+"."+grid[i,j].indexY+"."+grid[i,j].type+"."+grid[i,j].rightRotation+"."+grid[i,j].currentRotation;
 			}
 		}
+		File.WriteAllText(path, data);
 	}
 
 	public void LoadLevel()
