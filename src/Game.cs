@@ -37,6 +37,7 @@ public class Game : MonoBehaviour {
     public bool canUse;
     public bool rotating;
     private bool error;
+    private bool timeWait;
 
     public TileBuildInfo[] c;
     public TileBuildInfo[,] tmpGrid;
@@ -638,7 +639,6 @@ public class Game : MonoBehaviour {
         if (levelNr == -2)
         {
             StopCoroutine("ShowWon");
-            StopCoroutine("TimeGameWait");
             PlayerPrefs.SetFloat("Time", time);
             PlayerPrefs.SetInt("TimeLevels", PlayerPrefs.GetInt("TimeLevels", 0) + 1);
             StartCoroutine(ChangeLevel("Time"));
@@ -687,7 +687,11 @@ public class Game : MonoBehaviour {
 
             if (PlayerPrefs.GetInt("Level") == -2)
             {
-                StartCoroutine("TimeGameWait");
+                if (!timeWait)
+                {
+                    timeWait = true;
+                    StartCoroutine("TimeGameWait");
+                }
             }
             else
             {

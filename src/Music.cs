@@ -12,6 +12,7 @@ public class Music : MonoBehaviour
         if (objs.Length > 1)
         {
             Destroy(gameObject);
+            return;
         }
 
         GetComponent<AudioSource>().Play();

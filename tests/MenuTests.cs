@@ -77,7 +77,7 @@ public class MenuTests : PlayerTest
     }
 
     [Fact]
-    public void AdManagerRequestsATopBanner()
+    public void AdManagerRequestsATopBannerAndDestroysItOnLeaving()
     {
         StringWriter output = new StringWriter();
         TextWriter console = Console.Out;
@@ -85,6 +85,7 @@ public class MenuTests : PlayerTest
         try
         {
             Boot("Menu");
+            Do("click HowTo", "wait 0.5");
         }
         finally
         {
@@ -92,5 +93,6 @@ public class MenuTests : PlayerTest
         }
         Assert.Contains("banner YOUR_AD_UNIT_ID 320x50 at Top created", output.ToString());
         Assert.Contains("ad requested for banner YOUR_AD_UNIT_ID 320x50 at Top", output.ToString());
+        Assert.Contains("banner YOUR_AD_UNIT_ID 320x50 at Top destroyed", output.ToString());
     }
 }

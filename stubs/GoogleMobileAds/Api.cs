@@ -38,5 +38,7 @@ namespace GoogleMobileAds.Api
         }
 
         public void LoadAd(AdRequest request) => client.LoadAd(request);
+
+        public void Destroy() => client.DestroyBannerView();
     }
 }

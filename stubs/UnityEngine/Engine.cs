@@ -1,6 +1,6 @@
 /*
  * A plain stand-in for the Unity engine, not a rebuild of it: the loop that the host drives one
- * frame at a time. It sends the scripts' messages (Awake, Start, OnMouseDown, Update) by name,
+ * frame at a time. It sends the scripts' messages (Awake, Start, OnMouseDown, Update, OnDestroy) by name,
  * runs their coroutines, loads the scenes that the host registers and clicks UI controls.
  */
 using System;
@@ -96,6 +96,7 @@ namespace UnityEngine
             if (go.destroyed)
                 return;
             go.destroyed = true;
+            go.components.OfType<MonoBehaviour>().ToList().ForEach(b => Send(b, "OnDestroy"));
             go.components.ForEach(c => c.destroyed = true);
             objects.Remove(go);
             routines.ForEach(r => r.done |= r.owner.gameObject == go);
