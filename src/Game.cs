@@ -665,20 +665,20 @@ public class Game : MonoBehaviour {
 
     private IEnumerator ShowWon ()
     {
-        int i = Random.Range(0, backgroundColor.Length);
-        GameObject[] tiles1 = GameObject.FindGameObjectsWithTag("Tile");
+        int colorIndex = Random.Range(0, backgroundColor.Length);
+        GameObject[] tileObjects = GameObject.FindGameObjectsWithTag("Tile");
         while (true)
         {
             yield return new WaitForEndOfFrame();
-            Camera.main.backgroundColor = Color.Lerp(Camera.main.backgroundColor, backgroundColor[i], Time.deltaTime * 10f);
-            for (int i1 = 0; i1 < tiles1.Length; i1++)
+            Camera.main.backgroundColor = Color.Lerp(Camera.main.backgroundColor, backgroundColor[colorIndex], Time.deltaTime * 10f);
+            for (int i = 0; i < tileObjects.Length; i++)
             {
-                tiles1[i1].GetComponent<SpriteRenderer>().color = Color.Lerp(tiles1[i1].GetComponent<SpriteRenderer>().color, tileColor[i], Time.deltaTime * 10f);
+                tileObjects[i].GetComponent<SpriteRenderer>().color = Color.Lerp(tileObjects[i].GetComponent<SpriteRenderer>().color, tileColor[colorIndex], Time.deltaTime * 10f);
             }
-            backText.color = Color.Lerp(backText.color, tileColor[i], Time.deltaTime * 10f);
+            backText.color = Color.Lerp(backText.color, tileColor[colorIndex], Time.deltaTime * 10f);
             if (PlayerPrefs.GetInt("Level") == -2)
             {
-                timeText.color = Color.Lerp(timeText.color, tileColor[i], Time.deltaTime * 10f);
+                timeText.color = Color.Lerp(timeText.color, tileColor[colorIndex], Time.deltaTime * 10f);
             }
             if (PlayerPrefs.GetInt("totalLevel") == levelNr)
             {
